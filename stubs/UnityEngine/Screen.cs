@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.Screen (1080x1920 portrait by default) and SleepTimeout.
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static int width { get; set; } = 1080;
+		public static int height { get; set; } = 1920;
+		public static int sleepTimeout { get; set; }
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+}
