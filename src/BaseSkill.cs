@@ -1,6 +1,7 @@
 // -- 技能基类
 
 using UnityEngine;
+using Qarth;
 
 namespace SydaTia.Game
 {

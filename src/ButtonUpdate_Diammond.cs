@@ -34,7 +34,7 @@ namespace SydaTia.Game
                 {
                     this.button = button;
                     this.handler = handler;
-                    button.totalTitle.text = TDLanguageTable.Get(handler.data.title) + "  x  " + PlayerInfo.data.m_DamageCount.ToString();
+                    button.totalTitle.text = TDLanguageTable.Get(handler.data.title) + "  x  " + DataClassHandler<PlayerInfo>.data.m_DamageCount.ToString();
                     // Registers again on every draw of id 51, including the redraw from
                     // OnDamageUp.
                     TSingleton<EventSystem>.S.Register(EventID.OnDamageUp, OnDamageUp);
