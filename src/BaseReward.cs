@@ -57,6 +57,7 @@ namespace SydaTia.Game
         public virtual void DoHideWithAnim()
         {
             // -- 消亡动画
+            TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
         }
 
         public virtual void Active()

@@ -140,6 +140,7 @@ namespace SydaTia.Game
 
             TMonoSingleton<EffectControl>.S.InitMgr();
             TMonoSingleton<SoundControl>.S.InitMgr();
+            TMonoSingleton<BackgroundMgr>.S.Init();
 
             StartAddGold();
 
@@ -159,6 +160,7 @@ namespace SydaTia.Game
         void StartAddGold()
         {
             TSingleton<EventSystem>.S.Register<EventID>(EventID.OnItemLevelUp, RecalculateTotalLevel);
+            TMonoSingleton<Timer>.S.Post2Scale(RunGold, 1, -1);
         }
 
         void RecalculateTotalLevel(int key,params object[] param)

@@ -70,9 +70,8 @@ namespace SydaTia.Game
 			m_LaserStartParticle.transform.position = m_ShootTransform.position;
 
 			m_CurrentPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			// The second argument is a direction, yet the world-space pointer position is passed
-			// here.
-			hit = Physics2D.Raycast(m_ShootTransform.position, m_CurrentPosition);
+			// The second argument is the direction from the gun toward the pointer.
+			hit = Physics2D.Raycast(m_ShootTransform.position, m_CurrentPosition - m_ShootTransform.position);
 			if(hit.collider!=null)
 			{
 				Debug.Log(hit.collider.name);
@@ -101,7 +100,7 @@ namespace SydaTia.Game
 				}
 				else
 				{
-					hitList = Physics2D.RaycastAll(m_ShootTransform.position, m_CurrentPosition);
+					hitList = Physics2D.RaycastAll(m_ShootTransform.position, m_CurrentPosition - m_ShootTransform.position);
 					for (int i = 0; i < hitList.Length; i++)
 					{
 						if(hitList[i].collider.tag == "Edge")

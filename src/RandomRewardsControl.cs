@@ -17,6 +17,17 @@ namespace SydaTia.Game
 			s_Instance = this;
 			InitPool();
 			LoadFromCache();
+			TMonoSingleton<Timer>.S.Post2Scale(OnSpawnTick, 20f, -1);
+		}
+
+		// Every 20 s a random player-controlled reward appears somewhere on the field.
+		void OnSpawnTick(int v)
+		{
+			int id = RandomHelper.Range(1, TDRandomRewardsTable.dataList.Count + 1);
+			if (TDRandomRewardsTable.GetData(id).isPlayerControl)
+			{
+				SpawnRandomRewards(id, new Vector3(RandomHelper.Range(-3f, 3f), RandomHelper.Range(-5f, 5f), 0));
+			}
 		}
 
 		public void InitMgr()
@@ -60,6 +71,16 @@ namespace SydaTia.Game
 		public void SpawnRewardsFormCache(RewardInfo info)
 		{
 			TDRandomRewards data = TDRandomRewardsTable.GetData(info.GetID());
+			// Only a reward that was out when the game was saved comes back, with its time left.
+			if (info.GetLeftTime() <= 0 || !data.isPlayerControl)
+			{
+				return;
+			}
+			GameObject item = TMonoSingleton<GameObjectPoolMgr>.S.Allocate(data.resName);
+			item.transform.SetParent(m_RandomRewardsRoot);
+			item.transform.position = new Vector3(RandomHelper.Range(-3f, 3f), RandomHelper.Range(-5f, 5f), 0);
+			item.GetComponent<BaseReward>().InitReward(info.GetID(), info);
+			item.GetComponent<BaseReward>().Active();
 		}
 
 		void LoadFromCache()

@@ -426,15 +426,15 @@ namespace SydaTia.Game
 		Dictionary<int, RewardInfo> m_DataWrap = new Dictionary<int, RewardInfo>();
 
 		/// <summary>
-		/// The list is shared with PlayerInfo, so items added here are saved with it.
-		/// Dictionary.Add throws if the saved list holds the same id twice.
+		/// The list is shared with PlayerInfo, so items added here are saved with it. When the
+		/// saved list holds an id twice (a spawned reward beside its table entry), the first wins.
 		/// </summary>
 		public RewardInfoHelper(List<RewardInfo> list)
 		{
 			m_dataList = list;
 			for (int i = m_dataList.Count- 1; i >= 0 ; i--)
             {
-		 		m_DataWrap.Add(m_dataList[i].id, m_dataList[i]);
+		 		m_DataWrap[m_dataList[i].id] = m_dataList[i];
             }
 		}
 
@@ -579,6 +579,7 @@ namespace SydaTia.Game
 
 		public string GetDisplayPriceValue(bool currency)
 		{
+			m_DisplayPriceValueCurrency = m_DisplayPriceValue = StringHelper.FormatBigMoney(m_Price);
 			if(currency)
             {
 				return m_DisplayPriceValueCurrency;
