@@ -67,7 +67,7 @@ namespace SydaTia.Game
 
         protected override void OnOpen()
         {
-            
+            UpdateADState();
         }
 
         private void UpdateADState()

@@ -23,7 +23,7 @@ namespace SydaTia.Game
 
         protected override void OnSkillFinish()
         {
-            TSingleton<SimulationValueControl>.S.starPrice.SetMultipleValue(DataClassHandler<PlayerInfo>.data.GetCurrentIncomeMultier());
+            TSingleton<SimulationValueControl>.S.tapMultiple.SetMultipleValue(1 + DataClassHandler<PlayerInfo>.data.GetCurrentIncomeMultier());
             m_Info.RefreshLevel();
             FireValueUpdateEvent();
         }

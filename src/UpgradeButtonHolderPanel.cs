@@ -46,6 +46,32 @@ namespace SydaTia.Game
         private bool m_IsLerp;
 
         /// <summary>
+        /// One row per upgrade item, of the list item kind its updater draws, named by the item
+        /// key; the drill-down button comes last.
+        /// </summary>
+        protected override void OnUIInit()
+        {
+            ResLoader loader = ResLoader.Allocate("UpgradeButtonHolderPanel");
+            var infoList = DataClassHandler<PlayerInfo>.data.GetUpgradeInfoList();
+            for (int i = 0; i < infoList.Count; i++)
+            {
+                UpgradeHandler handler = infoList[i].GetHandler();
+                string updater = handler.data.buttonUpdater;
+                string itemName = updater.EndsWith("Booster") ? "BoosterButton" : updater.EndsWith("Shop") ? "ShopButton"
+                    : updater.EndsWith("Diammond") ? "MallButton" : (updater.EndsWith("Normal") || updater.EndsWith("_AD")) ? "UpgradeButton" : "BallButton";
+                GameObject item = Instantiate(loader.LoadSync(itemName) as GameObject, transform);
+                item.name = handler.data.key;
+                switch (item.GetComponent<IUListItemView>())
+                {
+                    case BallButton ball: ball.SetUpgradeHandler(this, handler); break;
+                    case BoosterButton booster: booster.SetUpgradeHandler(this, handler); break;
+                    case UpgradeItemView view: view.SetUpgradeHandler(this, handler); break;
+                }
+            }
+            Instantiate(loader.LoadSync("DrillDownButton") as GameObject, transform).name = "DrillDownButton";
+        }
+
+        /// <summary>
         /// The index must be within the array set in the inspector, as no bounds check is made.
         /// </summary>
         public Sprite GetBgSprite(int index)
