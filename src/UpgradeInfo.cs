@@ -84,7 +84,6 @@ namespace SydaTia.Game
 			m_DPSNoteValue = new BigInteger(m_DPSNote);
 			m_DPSSuperNoteValue = new BigInteger(m_DPSSuperNote);
 			m_DPSSkillValue = float.Parse(m_DPSSkill);
-			m_DPSSkill = "0";
 			m_InfoHelper = new UpgradeInfoHelper("Player", m_UpgradeInfoList);
 			// InitAsTable returns true when it adds entries for table rows that are absent from
 			// the save, so the save is marked for writing.
