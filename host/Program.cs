@@ -158,14 +158,24 @@ namespace StoneHost
                 }
             if (NoteControl.S != null)
                 foreach (Note n in NoteControl.S.noteList.Where(x => x != null && x.gameObject.activeInHierarchy))
-                    sb.AppendLine("note " + (n.handler != null ? n.handler.data.key : "?") + " " + Clean(n.name) + " at " + Pos(n.transform.position));
+                    sb.AppendLine("note " + (n.handler != null ? n.handler.data.key : "?") + " " + Clean(n.name) + " x" + Scene.Get(n, "m_MultierValue") + " at " + Pos(n.transform.position));
             foreach (BaseSkill s in UnityEngine.Object.FindObjectsOfType<BaseSkill>())
                 sb.AppendLine("block " + Clean(s.name) + " at " + Pos(s.transform.position));
             foreach (BaseReward r in UnityEngine.Object.FindObjectsOfType<BaseReward>())
             {
                 RewardInfo info = Scene.Get(r, "m_Info") as RewardInfo;
-                sb.AppendLine("reward " + Clean(r.name) + " left=" + (info != null ? info.GetLeftTime().ToString() : "-") + " at " + Pos(r.transform.position));
+                LineRenderer beam = r.GetComponentInChildren<LineRenderer>();
+                string shot = beam != null && beam.gameObject.activeInHierarchy && beam.positionCount == 2 ? " beam " + Pos(beam.GetPosition(0)) + " > " + Pos(beam.GetPosition(1)) : "";
+                sb.AppendLine("reward " + Clean(r.name) + " left=" + (info != null ? info.GetLeftTime().ToString() : "-") + " at " + Pos(r.transform.position) + shot);
             }
+            BackgroundMgr bgs = UnityEngine.Object.FindObjectOfType<BackgroundMgr>();
+            if (bgs != null)
+                foreach (SpriteRenderer bg in (SpriteRenderer[])Scene.Get(bgs, "m_SpriteRendererArray"))
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "bg {0} sprite={1} alpha={2:0.00} at {3}", bg.name, bg.sprite != null ? bg.sprite.name : "-", bg.color.a, Pos(bg.transform.position)));
+            // Effects playing now (by prefab) and every sound played so far.
+            sb.AppendLine("effects:" + string.Concat(UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Where(p => p.isPlaying && p.transform.parent?.GetComponent<ParticleSystem>() == null)
+                .GroupBy(p => Clean(p.name)).OrderBy(g => g.Key).Select(g => " " + g.Key + "=" + g.Count())));
+            sb.AppendLine("sounds:" + string.Concat(TMonoSingleton<AudioMgr>.S.playedSounds.GroupBy(n => n).Select(g => " " + g.Key + "=" + g.Count())));
             foreach (AbstractPanel panel in Panels())
             {
                 List<Transform> rows = new List<Transform>();
