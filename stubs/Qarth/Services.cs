@@ -71,7 +71,7 @@ namespace Qarth
         }
     }
 
-    // Shows no ad: answers at once with (shown = adReady, rewarded = adReady && adRewarded, the tag).
+    // Shows no ad: answers on the next frame, as a closed ad would, with (shown = adReady, rewarded = adReady && adRewarded, the tag).
     public class AdDisplayer
     {
         private string m_PlacementID;
@@ -96,11 +96,12 @@ namespace Qarth
 
         public void Show(string tag)
         {
-            bool shown = AdsMgr.adReady;
+            bool shown = AdsMgr.adReady, rewarded = shown && AdsMgr.adRewarded;
             Log.i("Ad " + m_PlacementID + " " + tag + ": shown " + shown);
-            if (m_Callback != null)
+            Action<bool, bool, string> callback = m_Callback;
+            if (callback != null)
             {
-                m_Callback(shown, shown && AdsMgr.adRewarded, tag);
+                TMonoSingleton<Timer>.S.Post2Really(c => callback(shown, rewarded, tag), 0);
             }
         }
     }
