@@ -91,7 +91,7 @@ namespace UnityEngine
 			Physics2D.Clear();
 			Camera.s_Cameras.Clear();
 			s_MouseTarget = null;
-			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0;
+			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
 			Time.frameCount = 0;
 			Time.timeScale = 1;
 			Input.Reset();
