@@ -206,6 +206,8 @@ namespace StoneHost
             }
             else if (r is LaserGun)
             {
+                // The gun's body is never in its own beam's way: it sits on the Ignore Raycast layer.
+                go.layer = 2;
                 GameObject line = Child(go, "Laser");
                 LineRenderer lr = line.AddComponent<LineRenderer>();
                 if (lr.sharedMaterial == null) Set(lr, "sharedMaterial", Blank<Material>("laser"));

@@ -155,8 +155,9 @@ namespace StoneTests
 			string s = Do("press 0 4", "release", "show");
 			Assert.Contains("GoldTextPrefab=+$3", s);
 			Assert.Equal((gold + 3).ToString(), player.GetGoldCount().ToString());
-			Spawn(3, -3, -3);
-			Assert.Contains("beam -3.00 -2.40 > -3.00 6.77", Do("press -3 -3", "move -3 5", "show"));
+			// The gun above the stone: its beam ends on the top edge, then on the stone below it.
+			Spawn(3, -2, 3);
+			Assert.Contains("beam -2.00 3.60 > -2.00 6.77", Do("press -2 3", "move -2 5", "show"));
 			string beam = Lines(Do("move 0 0", "show"), "reward LaserGun").Single();
 			Assert.InRange(At(beam.Substring(beam.IndexOf(" > ") + 1).Replace(">", " at")).magnitude, 1.35f, 1.45f);
 			Assert.DoesNotContain(" beam", Do("release", "show"));

@@ -1,6 +1,9 @@
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using Qarth;
 using SydaTia.Game;
+using StoneHost;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -87,11 +90,22 @@ namespace StoneTests
 			Assert.Contains("time=Time:02:59 skillActionState=Extend", Row("SuperMode"));
 			Do("click CrazyMode", "wait 0.1");
 			Assert.Contains("time=Time:29:5", Row("CrazyMode"));
-			Restart();
+			// Quit, two minutes in another run of the start command on this save, then start again.
+			Do("quit");
+			ProcessStartInfo run = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+			foreach (string arg in new[] { Path.Combine(System.AppContext.BaseDirectory, "Host.dll"), "--save", m_SaveDir }) run.ArgumentList.Add(arg);
+			using (Process host = Process.Start(run))
+			{
+				host.StandardInput.Write("wait 120\nquit\n");
+				host.StandardInput.Close();
+				host.StandardOutput.ReadToEnd();
+				host.WaitForExit();
+			}
+			Program.Boot(m_SaveDir);
 			Assert.Equal(2f, Star);
 			Assert.Equal(10f, TapX);
 			Assert.True(GameplayMgr.S.isCrazyMode);
-			Assert.Contains("time=Time:04:5", Row("TapDamage"));
+			Assert.Matches("time=Time:02:[0-5]", Row("TapDamage"));
 			Do("wait 301");
 			Assert.Equal(1f, TapX);
 			Assert.Contains("time=Time:5min skillActionState=Booster", Row("TapDamage"));

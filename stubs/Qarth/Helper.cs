@@ -1,26 +1,36 @@
 // Stand-in for Qarth's Helper, RandomHelper, CommonPalette and ColorGradientHelper.
 using System;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 
 namespace Qarth
 {
     public static class Helper
     {
-        private static long s_StartSeconds = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        private static long s_Last;
+        private static long s_StartSeconds = -1;
 
         static Helper()
         {
-            // The engine clock restarts on reset; keep the wall clock from going backwards.
-            Engine.OnReset += () => s_StartSeconds = Math.Max(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), s_Last);
+            // The engine clock restarts on reset; the save's clock is read again and kept at quit.
+            Engine.OnReset += () => s_StartSeconds = -1;
+            Application.quitting += () => File.WriteAllText(ClockFile, GetCurrentTimeSecond().ToString(CultureInfo.InvariantCulture));
         }
 
-        // Unix seconds at engine start plus the engine's running time.
+        private static string ClockFile { get { return Path.Combine(Application.persistentDataPath, "Clock.txt"); } }
+
+        // Unix seconds at engine start plus the engine's running time. A run starts from the later of the wall
+        // clock and where the last run on this save stopped, so the save's clock never goes back.
         public static long GetCurrentTimeSecond()
         {
-            s_Last = s_StartSeconds + (long)Time.realtimeSinceStartup;
-            return s_Last;
+            if (s_StartSeconds < 0)
+            {
+                long last;
+                s_StartSeconds = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                if (File.Exists(ClockFile) && long.TryParse(File.ReadAllText(ClockFile), NumberStyles.Integer, CultureInfo.InvariantCulture, out last))
+                    s_StartSeconds = Math.Max(s_StartSeconds, last);
+            }
+            return s_StartSeconds + (long)Time.realtimeSinceStartup;
         }
     }
 
