@@ -31,7 +31,7 @@ namespace SydaTia.Game
         /// Handle returned by Timer.S.Post2Scale for the delayed parent damage, so it can be
         /// cancelled when the ball is recycled first.
         /// </summary>
-        private int m_CancleID;
+        private int m_CancleID = -1;
 
         string[] m_ColorArray = new string[5];
 
@@ -49,11 +49,11 @@ namespace SydaTia.Game
                 return;
             }
 
-            // An index of 0 (remaining HP below one band) makes 1f / index infinite.
+            // An index of 0 (remaining HP below one band) counts as the last band.
             // BigInteger.ToInt16 throws once the quotient leaves the Int16 range.
             int index = BigInteger.ToInt16(m_Count / colorSplit);
 
-            SetColor(ColorGradientHelper.CalcualteColor(m_ColorArray, 1f / index));
+            SetColor(ColorGradientHelper.CalcualteColor(m_ColorArray, 1f / Mathf.Max(index, 1)));
         }
 
         public void SetColor(Color color)
@@ -111,7 +111,7 @@ namespace SydaTia.Game
             if (OverDamage > 0)
             {
                 m_ParentDamage = OverDamage;
-                Timer.S.Post2Scale(OnApplyParentDamage, 0.5f);
+                m_CancleID = Timer.S.Post2Scale(OnApplyParentDamage, 0.5f);
             }
 
             if (state == 1)
@@ -172,11 +172,17 @@ namespace SydaTia.Game
                 m_Count = 0;
 
                 Spilt(overDamage, offsetNormal);
+                return;
             }
             //震动的逻辑
             Shake(offsetNormal,2);
             //换颜色备用
             ChangeColor();
+        }
+
+        public override void OnReset2Cache()
+        {
+            Timer.S.Cancel(m_CancleID);
         }
 
         public void BeAbsorbed()

@@ -80,7 +80,7 @@ namespace SydaTia.Game
                     var raycast = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.GetTouch(touChCount).position), Vector3.forward);
                     if (raycast.collider == null)
                     {
-                        return;
+                        continue;
                     }
                     Ball ball = raycast.collider.GetComponent<Ball>();
                     if (ball != null)
@@ -118,7 +118,7 @@ namespace SydaTia.Game
             {
                 if (ActiveBallList[i] == null)
                 {
-                    return;
+                    continue;
                 }
 
                 ActiveBallList[i].OnTapBall();
@@ -171,7 +171,7 @@ namespace SydaTia.Game
                 ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                 // The pushes are perpendicular to normal and mirrored: for normal (1, 0) the first
                 // stone gets (0, -1) and the second gets (0, 1).
-                var speed = new Vector2(normal.y, (-1 + j * 2) * normal.x);
+                var speed = new Vector2((1 - j * 2) * normal.y, (-1 + j * 2) * normal.x);
                 ball.GetComponent<Rigidbody2D>().AddForce(13500 * speed);
                 ball.Shake(speed, 3);
             }

@@ -65,6 +65,11 @@ namespace SydaTia.Game
             //-- 选中Item后
         }
 
+        void OnDestroy()
+        {
+            Timer.S.Cancel(m_RewardCancleID);
+        }
+
         void ReduceKeepTime(int v)
         {
             if (!m_IsInitReward)

@@ -18,8 +18,8 @@ namespace SydaTia.Game
         public virtual void InitBaseSkill(TDUpgradeItem tDUpgradeItem)
         {
             m_UpgradeHandler = DataClassHandler<PlayerInfo>.data.GetHandlerByKey(tDUpgradeItem.key) as FloatUpgradeHandler;
-            // The handler is subscribed and never unsubscribed here, so every call adds another
-            // listener.
+            // Subscribed once however often this runs; released in OnDestroy.
+            m_UpgradeHandler.On_ValueUpdateEvent -= OnValueUpdate;
             m_UpgradeHandler.On_ValueUpdateEvent += OnValueUpdate;
             
             if (m_UpgradeHandler.info.GetItemLevel() > 1)
@@ -86,6 +86,14 @@ namespace SydaTia.Game
         void Update()
         {
             DoInUpdate();
+        }
+
+        void OnDestroy()
+        {
+            if (m_UpgradeHandler != null)
+            {
+                m_UpgradeHandler.On_ValueUpdateEvent -= OnValueUpdate;
+            }
         }
     }
 }

@@ -129,7 +129,7 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// A state below 5 returns with no sound and no playback. The scale is 0.8^state: state 5
+        /// A state below 5 recycles p with no sound and no playback. The scale is 0.8^state: state 5
         /// gives about 0.33 and state 6 about 0.26. Unlike the first overload, this one does not
         /// activate p and collects only active child systems.
         /// </summary>
@@ -137,6 +137,7 @@ namespace SydaTia.Game
         {
             if(state < 5)
             {
+                GameObjectPoolMgr.S.Recycle(p);
                 return ;
             }
             else

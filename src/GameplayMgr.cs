@@ -109,6 +109,7 @@ namespace SydaTia.Game
                 return null;
             }
             GameObject go = GameObject.Instantiate(prefab) as GameObject;
+            loader.Recycle2Cache();
             return go.GetComponent<GameplayRoot>();
         }
 

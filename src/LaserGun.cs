@@ -130,9 +130,8 @@ namespace SydaTia.Game
 
 		void OnRotateGun()
 		{
-			// The gun faces the end particle's world position, then turns 90 degrees about y to
-			// line up its model.
-			transform.rotation = Quaternion.LookRotation(m_LaserEndParticle.transform.position);
+			// The gun faces the beam's end, then turns 90 degrees about y to line up its model.
+			transform.rotation = Quaternion.LookRotation(m_LaserEndParticle.transform.position - transform.position);
 			transform.Rotate(new Vector3(0, 90, 0));
 		}
 

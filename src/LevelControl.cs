@@ -67,7 +67,7 @@ namespace SydaTia.Game
 					TMonoSingleton<Timer>.S.Cancel(m_CheckCancleID);
 					m_CheckCancleID = -1;
 				}
-				TMonoSingleton<Timer>.S.Post2Scale(CheckScene, 0.2f);
+				m_CheckCancleID = TMonoSingleton<Timer>.S.Post2Scale(CheckScene, 0.2f);
 			}
 		}
 
@@ -139,10 +139,11 @@ namespace SydaTia.Game
 
 		void Update()
 		{
-			// Once checking is enabled, an empty ball list counts as a cleared level.
+			// Once checking is enabled, an empty ball list counts as a cleared level, unless a
+			// check is already queued.
 			if (m_IsCanCheck)
 			{
-				if (BallControl.S.ActiveBallList.Count == 0)
+				if (BallControl.S.ActiveBallList.Count == 0 && m_CheckCancleID == -1)
 				{
 					m_HPValue = 0;
 					ApplyDamage(0);
@@ -152,6 +153,7 @@ namespace SydaTia.Game
 
 		private void CheckScene(int v)
 		{
+			m_CheckCancleID = -1;
 			// Re-checked after the delay. The level only advances if no balls are active by then.
 			if (BallControl.S.ActiveBallList.Count == 0)
 			{

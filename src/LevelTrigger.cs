@@ -52,7 +52,7 @@ namespace SydaTia.Game
         public void Stop()
         {
             m_Listener = null;
-            TSingleton<EventSystem>.S.Register<EventID>(EventID.OnLevelUp, OnlevelUpTrigger);
+            TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnLevelUp, OnlevelUpTrigger);
         }
 
         private void OnlevelUpTrigger(int key, params object[] param)

@@ -67,10 +67,18 @@ namespace SydaTia.Game
 			{
 				m_NoteHandelr = handler;
 				// Subscribing before calling OnValueUpdate means later upgrades are also seen; the
-				// subscription is removed only in CloneNote's reset.
+				// subscription is removed when the note goes back to its pool.
 				m_NoteHandelr.On_ValueUpdateEvent += OnValueUpdate;
 				OnValueUpdate();
 				m_DamageValue = m_NoteHandelr.effectValue;
+			}
+		}
+
+		public override void OnReset2Cache()
+		{
+			if (m_NoteHandelr != null)
+			{
+				m_NoteHandelr.On_ValueUpdateEvent -= OnValueUpdate;
 			}
 		}
 
@@ -197,12 +205,12 @@ namespace SydaTia.Game
 		{
 			m_NoteCollider.enabled = false;
 			Vector3 dir = transform.position - trans.position;
-			Vector3 temporayPos = new Vector3(dir.y, dir.x, 0.0f).normalized;
+			Vector3 temporayPos = new Vector3(-dir.y, dir.x, 0.0f).normalized;
 			// The control point sits halfway along the line, pushed sideways by 20% of the
 			// distance, so the absorb path curves.
 			Vector3 p2 = dir * 0.5f + trans.position + temporayPos * dir.magnitude * 0.2f;
 			Vector3[] path = new Vector3[3] { transform.position, p2, trans.position };
-			transform.rotation = Quaternion.LookRotation(trans.position);
+			transform.rotation = Quaternion.LookRotation(trans.position - transform.position);
 			if (m_IsSuperNote)
 			{
 				transform.Rotate(new Vector3(0, 90, 90));

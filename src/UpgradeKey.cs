@@ -19,7 +19,7 @@ namespace SydaTia.Game
         public const string TransportSpeed = "TransportSpeed";          //传送速度
         public const string HammerHeight = "HammerHeight";              //锤子高度
         public const string HammerSpeed = "HammerSpeed";                //锤子速度
-        public const string AllcateSpeed = "StoneProduction";           //分发器分发速度
+        public const string AllcateSpeed = "AllcateSpeed";              //分发器分发速度
         public const string PipeCount = "PipeCount";                    //给炉子供应石头的出口数量
         public const string Turntable = "Turntable";                    //转盘
     }

@@ -65,6 +65,9 @@ namespace StoneTests
 			TSingleton<SimulationValueControl>.S.tapMultiple.SetMultipleValue(5);
 			string s = Do("tap", "show");
 			Assert.Equal(2, Lines(s, "stone state=2 live=16 held=67 label=83 ").Length);
+			// The two halves are pushed apart, perpendicular to the hit and mirrored.
+			Vector2[] v = BallControl.S.ActiveBallList.Select(b => b.GetComponent<Rigidbody2D>().velocity).ToArray();
+			Assert.True(v[0].magnitude > 0 && (v[0] + v[1]).magnitude < v[0].magnitude / 100);
 			s = Do("wait 0.6", "show");
 			Assert.Equal(2, Lines(s, "stone state=2 live=6 held=67 label=73 ").Length);
 			Assert.Contains("tempgold=49 ", s);
@@ -74,9 +77,16 @@ namespace StoneTests
 		public void Job3_ClearedLevelBringsTheNextLevelsStone()
 		{
 			TapAllStones();
-			string s = Do("wait 0.5", "show");
+			for (int i = 0; i < 60 && player.GetLevel() == 1; i++) Do("wait 0.02");
+			string s = Do("show");
 			Assert.Contains("player level=2 exp=0.000 ", s);
 			Assert.Contains("stone state=1 live=63 held=357 label=420 ", Lines(s, "stone ").Single());
+			// One check is queued at a time: a field emptied again at once rises one level, 0.2 s later.
+			BallControl.S.OnReborn();
+			Do("wait 0.1");
+			Assert.Equal(2, player.GetLevel());
+			Do("wait 0.15");
+			Assert.Equal(3, player.GetLevel());
 		}
 
 		[Theory]
@@ -159,7 +169,11 @@ namespace StoneTests
 			Spawn(3, -2, 3);
 			Assert.Contains("beam -2.00 3.60 > -2.00 6.77", Do("press -2 3", "move -2 5", "show"));
 			string beam = Lines(Do("move 0 0", "show"), "reward LaserGun").Single();
-			Assert.InRange(At(beam.Substring(beam.IndexOf(" > ") + 1).Replace(">", " at")).magnitude, 1.35f, 1.45f);
+			Vector3 end = At(beam.Substring(beam.IndexOf(" > ") + 1).Replace(">", " at"));
+			Assert.InRange(end.magnitude, 1.35f, 1.45f);
+			// The gun turns toward the beam's end.
+			Transform gun = UnityEngine.Object.FindObjectsOfType<LaserGun>().Single().transform;
+			Assert.True(Vector3.Distance(gun.rotation * new Vector3(-1, 0, 0), (end - gun.position).normalized) < 0.01f);
 			Assert.DoesNotContain(" beam", Do("release", "show"));
 			Spawn(2, 0, 0);
 			Assert.DoesNotContain("label=195", Do("wait 1.5", "show"));
@@ -283,6 +297,8 @@ namespace StoneTests
 			string s = Do("show");
 			Assert.Contains(sounds + "\n", s.Replace("\r", ""));
 			Assert.Equal(state == 5, s.Contains("Explosion_Particle=1"));
+			// Below state 5 the explosion goes straight back to its pool.
+			Assert.Equal(state == 5 ? 1 : 0, UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "Explosion_Particle" && p.gameObject.activeInHierarchy));
 		}
 	}
 }

@@ -73,6 +73,19 @@ namespace StoneTests
 			Assert.Equal(1, player.m_ReBornCount);
 			Assert.Contains("player level=1 ", Do("wait 0.5", "show"));
 			Assert.Contains("stone ", Do("show"));
+			// The notes the reborn sent back to their pools stay there when the ball is bought again.
+			player.AddGoldCount(100);
+			Do("wait 0.1", "click Ball0");
+			Assert.Single(Object.FindObjectsOfType<Note>(), n => n.gameObject.activeInHierarchy && n.handler == H("Ball0"));
+		}
+
+		[Fact]
+		public void ARebornRightAfterASplitDropsTheSplitsPendingDamage()
+		{
+			player.AddLevel();
+			TSingleton<SimulationValueControl>.S.tapMultiple.SetMultipleValue(5);
+			Do("tap", "click SuperBall0", "click ConfirmButton", "wait 0.25", "tap", "wait 0.3");
+			Assert.Equal(2, Do("show").Split('\n').Count(l => l.StartsWith("stone state=2 live=16 held=67 label=83 ")));
 		}
 
 		[Fact]
