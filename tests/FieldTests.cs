@@ -74,6 +74,17 @@ namespace StoneTests
 		}
 
 		[Fact]
+		public void StonesClearedRightAfterASplitTakeNotItsPendingDamageIntoTheirReuse()
+		{
+			TSingleton<SimulationValueControl>.S.tapMultiple.SetMultipleValue(7);
+			Do("tap");
+			// Cleared as a reborn clears them; the next level's stone splits into the same pooled stones.
+			BallControl.S.OnReborn();
+			Do("wait 0.25", "tap", "wait 0.3");
+			Assert.Equal(2, Lines(Do("show"), "stone state=2 live=35 held=143 label=178 ").Length);
+		}
+
+		[Fact]
 		public void Job3_ClearedLevelBringsTheNextLevelsStone()
 		{
 			TapAllStones();

@@ -80,15 +80,6 @@ namespace StoneTests
 		}
 
 		[Fact]
-		public void ARebornRightAfterASplitDropsTheSplitsPendingDamage()
-		{
-			player.AddLevel();
-			TSingleton<SimulationValueControl>.S.tapMultiple.SetMultipleValue(5);
-			Do("tap", "click SuperBall0", "click ConfirmButton", "wait 0.25", "tap", "wait 0.3");
-			Assert.Equal(2, Do("show").Split('\n').Count(l => l.StartsWith("stone state=2 live=16 held=67 label=83 ")));
-		}
-
-		[Fact]
 		public void BoostersSetTheirValuesCountDownResumeAndEnd()
 		{
 			AdsMgr.adRewarded = false;
