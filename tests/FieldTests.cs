@@ -48,7 +48,7 @@ namespace StoneTests
 		}
 
 		[Fact]
-		public void Job2_TapDamagesTheStoneAndItSplitsDownToBursts()
+		public void TapDamagesTheStoneAndItSplitsDownToBursts()
 		{
 			TSingleton<SimulationValueControl>.S.tapMultiple.SetMultipleValue(2);
 			string s = Do("tap", "show");
@@ -85,7 +85,7 @@ namespace StoneTests
 		}
 
 		[Fact]
-		public void Job3_ClearedLevelBringsTheNextLevelsStone()
+		public void ClearedLevelBringsTheNextLevelsStone()
 		{
 			TapAllStones();
 			for (int i = 0; i < 60 && player.GetLevel() == 1; i++) Do("wait 0.02");
@@ -115,7 +115,7 @@ namespace StoneTests
 		}
 
 		[Fact]
-		public void Job4_GoldIncomeRunsEverySecond()
+		public void GoldIncomeRunsEverySecond()
 		{
 			Assert.Contains("gold=106 ", Do("wait 3.5", "show"));
 		}
@@ -132,7 +132,7 @@ namespace StoneTests
 		}
 
 		[Fact]
-		public void Job9_SkillBlocksCloneMultiplyGatherAndDrag()
+		public void SkillBlocksCloneMultiplyGatherAndDrag()
 		{
 			for (int i = 0; i < 3; i++) player.AddLevel();
 			Restart();
@@ -169,7 +169,7 @@ namespace StoneTests
 		}
 
 		[Fact]
-		public void Job10_RewardsAppearAndPayDamageOrShoot()
+		public void RewardsAppearAndPayDamageOrShoot()
 		{
 			Spawn(1, 0, 4);
 			BigInteger gold = player.GetGoldCount();
@@ -239,7 +239,7 @@ namespace StoneTests
 		}
 
 		[Fact]
-		public void Job16_QuitAndStartAgainKeepsProgress()
+		public void QuitAndStartAgainKeepsProgress()
 		{
 			player.AddDiamondCount(5);
 			Spawn(1, 3, 5);
@@ -272,7 +272,7 @@ namespace StoneTests
 		}
 
 		[Fact]
-		public void Job17_BackgroundCrossFadesAroundTheCamera()
+		public void BackgroundCrossFadesAroundTheCamera()
 		{
 			Assert.Contains("bg Bg0 sprite=bg-3 alpha=1.00", Do("show"));
 			string s = Do("wait 15.5", "show");
@@ -285,7 +285,7 @@ namespace StoneTests
 		}
 
 		[Fact]
-		public void Job18_EffectsPlay()
+		public void EffectsPlay()
 		{
 			Assert.Contains("effects: Damage_Particle=1", Do("tap", "show"));
 			UpgradeButtonHolderPanel holder = UnityEngine.Object.FindObjectOfType<UpgradeButtonHolderPanel>();

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace StoneTests
 {
-	// Jobs 5-8 and 11-15: the holder panel's rows, driven through the host.
+	// The holder panel's rows, driven through the host.
 	public class PanelTests : Play
 	{
 		static string Row(string key)

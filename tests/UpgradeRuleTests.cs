@@ -4,7 +4,7 @@ using Xunit;
 
 namespace StoneTests
 {
-	// The upgrade rules the panel jobs rest on: price bands, click branches, skill states, the continuous count.
+	// The upgrade rules the panel rows rest on: price bands, click branches, skill states, the continuous count.
 	public class UpgradeRuleTests : Play
 	{
 		static UpgradeHandler H(string key) { return player.GetHandlerByKey(key); }
