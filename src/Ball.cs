@@ -90,7 +90,6 @@ namespace SydaTia.Game
 
         public void InitBall(int state, BigInteger OverDamage, BigInteger maxHp)
         {
-            Material ColorMat = m_Sprite.material;
             this.state = state;
             m_MaxHp = maxHp;
             double percent = LevelControl.S.GetCurrentHpRatio(state);
@@ -300,8 +299,7 @@ namespace SydaTia.Game
         private BigInteger ReturnAreaDamage()
         {
             int level = DataClassHandler<PlayerInfo>.data.GetLevel();
-            BigInteger damage = new BigInteger();
-            damage = 0;
+            BigInteger damage = 0;
             // Three damage tiers. Level 10 gives 20. Level 20 gives 10^5 / 150 = 666. Level 51
             // gives (3/2)^12 in integer steps, then times 5300.
             if (level <= 15)

@@ -99,8 +99,6 @@ namespace SydaTia.Game
                 return;
             }
 
-            int type = (int)param[0];
-
             // Any earlier timer is cancelled first, so only one auto-tap timer runs at a time.
             if (m_CancleID >= 0)
             {
@@ -165,7 +163,7 @@ namespace SydaTia.Game
                 }
 
                 ball.transform.SetParent(m_BallRoot);
-                ball.transform.localPosition = position + GetRandomDir() * (float)j * 0.3f;
+                ball.transform.localPosition = position + GetRandomDir() * j * 0.3f;
                 ball.InitBall(state + 1, overDamage / 2, maxHp / 2);
                 ActiveBallList.Add(ball);
                 ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;

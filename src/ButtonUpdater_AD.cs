@@ -21,9 +21,6 @@ namespace SydaTia.Game
             button.itemIconImage.gameObject.SetActive(false);
 
             SkillHandler skillHandler = handler as SkillHandler;
-            // Computed but not read again in this method.
-            int effectTimeMinute = (int)skillHandler.effectValue;
-
             button.currentValueLabel.text = string.Empty;
             button.valueUnitLabel.text = string.Empty;
             // Skill id 1 always costs one; other skills take their count from the simulated star

@@ -61,8 +61,7 @@ namespace SydaTia.Game
             float aValue = float.Parse(TDNoteValueTable.GetData(m_Data.valueID).GetPriceAValueGroup()[0]);
             float bValue = float.Parse(TDNoteValueTable.GetData(m_Data.valueID).GetPriceBValueGroup()[0]);
             float cValue = float.Parse(TDNoteValueTable.GetData(m_Data.valueID).GetPriceCValueGroup()[0]);
-            float result = aValue * level + bValue + cValue;
-            return result;
+            return aValue * level + bValue + cValue;
         }
 
         protected override void DoUpdateDisplayString()

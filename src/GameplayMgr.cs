@@ -85,7 +85,7 @@ namespace SydaTia.Game
                 loader.Recycle2Cache();
                 return null;
             }
-            GameObject bg = GameObject.Instantiate(prefab) as GameObject;
+            GameObject bg = GameObject.Instantiate(prefab);
             loader.Recycle2Cache();
             return bg;
         }
@@ -108,7 +108,7 @@ namespace SydaTia.Game
                 loader.Recycle2Cache();
                 return null;
             }
-            GameObject go = GameObject.Instantiate(prefab) as GameObject;
+            GameObject go = GameObject.Instantiate(prefab);
             loader.Recycle2Cache();
             return go.GetComponent<GameplayRoot>();
         }
@@ -173,7 +173,7 @@ namespace SydaTia.Game
         /// </summary>
         void RunGold(int v)
         {
-            DataClassHandler<PlayerInfo>.data.AddGoldCount((BigInteger)(long)(m_TotalLevel * 2 * TSingleton<SimulationValueControl>.S.starPrice.value));
+            DataClassHandler<PlayerInfo>.data.AddGoldCount((long)(m_TotalLevel * 2 * TSingleton<SimulationValueControl>.S.starPrice.value));
         }
 
     }

@@ -3,14 +3,12 @@ using UnityEngine;
 namespace SydaTia.Game
 {
 	/// <summary>
-	/// The trigger callback reads the entering object and does nothing else.
+	/// The trigger callback does nothing.
 	/// </summary>
 	public class GoldFlyEdge : MonoBehaviour
 	{
 		void OnTriggerEnter2D(Collider2D collision)
 		{
-			GameObject otherGo = collision.gameObject;
-
 		}
 
 	}

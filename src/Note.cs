@@ -149,7 +149,6 @@ namespace SydaTia.Game
 			}
 			else if(m_CollisionCount >= 10)
 			{
-				Vector2 dir = Vector3.zero;
 				if(BallControl.S.ActiveBallList.Count == 0)
 				{
 					return;

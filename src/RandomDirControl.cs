@@ -15,8 +15,7 @@ namespace SydaTia.Game
 			{
 				xDir = yDir = 1;
 			}
-			Vector3 dir = new Vector3(xDir, yDir, 0) * 1;
-			return dir;
+			return new Vector3(xDir, yDir, 0);
 		}
 	}
 }

@@ -43,7 +43,7 @@ namespace SydaTia.Game
         public override bool isActionAble
         {
             get {
-                return (BigInteger)DataClassHandler<PlayerInfo>.data.GetDiamondCount() >= m_Info.GetPrice();
+                return DataClassHandler<PlayerInfo>.data.GetDiamondCount() >= m_Info.GetPrice();
             }
         }
 

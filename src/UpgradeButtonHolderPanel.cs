@@ -177,13 +177,12 @@ namespace SydaTia.Game
         public void PlayDoubleCoin(RectTransform target)
         {
             m_Target = target;
-            m_ArrPar = new ParticleSystem.Particle[(int)m_CoinRain.main.maxParticles];
+            m_ArrPar = new ParticleSystem.Particle[m_CoinRain.main.maxParticles];
             Play();
         }
 
         private void SetTarget(RectTransform transform)
         {
-            var v = transform;
             var mainModule = m_CoinRain.main;
 
             mainModule.simulationSpace = ParticleSystemSimulationSpace.Custom;

@@ -340,8 +340,7 @@ namespace SydaTia.Game
 
 		public RewardInfo GetRewardInfoByID(int id)
 		{
-			var info = m_RewardInfoHelper.GetRewardInfoByID(id);
-			return info;
+			return m_RewardInfoHelper.GetRewardInfoByID(id);
 		}
 
 		public bool DeleteInvalidReward(RewardInfo info)
