@@ -33,7 +33,7 @@ namespace SydaTia.Game
         /// </summary>
         private int m_CancleID = -1;
 
-        string[] m_ColorArray = new string[5];
+        string[] m_ColorArray = new string[MaxState];
 
         public void ChangeColor()
         {
@@ -194,7 +194,7 @@ namespace SydaTia.Game
         /// </summary>
         public void Shake(Vector2 dir, int count)
         {            
-            if (state == 5)
+            if (state == MaxState)
             {
                 count = 4;
             }
