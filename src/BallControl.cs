@@ -63,8 +63,8 @@ namespace SydaTia.Game
             for (int i = 5; i > 0; --i)
             {
                 string stonePath = string.Format("Stone{0}", i);
-                GameObject bullet = loader.LoadSync(stonePath) as GameObject;
-                m_StonePools[i - 1] = TMonoSingleton<GameObjectPoolMgr>.S.CreatePool(stonePath, bullet, 10000, 5);
+                GameObject stone = loader.LoadSync(stonePath) as GameObject;
+                m_StonePools[i - 1] = TMonoSingleton<GameObjectPoolMgr>.S.CreatePool(stonePath, stone, 10000, 5);
                 TMonoSingleton<GameObjectPoolMgr>.S.group.AddPool(m_StonePools[i - 1]);
             }
         }
@@ -72,12 +72,12 @@ namespace SydaTia.Game
         void Update()
         {
 
-            for (int touChCount = 0; touChCount < Input.touchCount; ++touChCount)
+            for (int touchIndex = 0; touchIndex < Input.touchCount; ++touchIndex)
             {
-                if (Input.GetTouch(touChCount).phase == TouchPhase.Began)
+                if (Input.GetTouch(touchIndex).phase == TouchPhase.Began)
                 {
-                    Log.i(Camera.main.ScreenToWorldPoint(Input.GetTouch(touChCount).position));
-                    var raycast = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.GetTouch(touChCount).position), Vector3.forward);
+                    Log.i(Camera.main.ScreenToWorldPoint(Input.GetTouch(touchIndex).position));
+                    var raycast = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.GetTouch(touchIndex).position), Vector3.forward);
                     if (raycast.collider == null)
                     {
                         continue;
@@ -151,15 +151,15 @@ namespace SydaTia.Game
 
             for (int j = 0; j < 2; j++)
             {
-                GameObject bullet = m_StonePools[state].Allocate();
-                Ball ball = bullet.GetComponent<Ball>();
+                GameObject stone = m_StonePools[state].Allocate();
+                Ball ball = stone.GetComponent<Ball>();
 
                 // The second stone sits on layer 18 for 0.05 s before SetLayer moves it to 13.
                 if (j == 1)
                 {
                     ball.gameObject.layer = 18;
                     TMonoSingleton<SoundControl>.S.PlaySplit();
-                    StartCoroutine("SetLayer", bullet);
+                    StartCoroutine("SetLayer", stone);
                 }
 
                 ball.transform.SetParent(m_BallRoot);
@@ -215,8 +215,8 @@ namespace SydaTia.Game
 
         public void InitMaxBall(BigInteger level)
         {
-            GameObject bullet = m_StonePools[0].Allocate();
-            Ball ball = bullet.GetComponent<Ball>();
+            GameObject stone = m_StonePools[0].Allocate();
+            Ball ball = stone.GetComponent<Ball>();
             ball.transform.SetParent(m_BallRoot);
             ball.transform.localPosition = Vector3.zero;
             ball.InitBall(1, level, LevelControl.S.GetHPByState(1));

@@ -41,7 +41,7 @@ namespace SydaTia.Game
         protected Qarth.BigInteger GetEffctValueByLevel(int level)
         {
             Qarth.BigInteger result = 1;
-            Qarth.BigInteger temp = 1;
+            Qarth.BigInteger outerA = 1;
             level--;
             if(level < 0)
             {
@@ -67,42 +67,42 @@ namespace SydaTia.Game
             // integer division. For example, A=15, C=4, n=2 gives 225*4/100 = 9.
             if (level > z)
             {
-                Qarth.BigInteger temp1 = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceAValueGroup()[2]);
-                Qarth.BigInteger temp2 = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceCValueGroup()[2]);
+                Qarth.BigInteger innerA = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceAValueGroup()[2]);
+                Qarth.BigInteger innerC = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceCValueGroup()[2]);
 
                 for (int i = 0; i < int.Parse(TDNoteValueTable.GetData(m_Data.valueID).GetPriceBValueGroup()[2]) + level; i++)
                 {
-                    result *= temp1;
+                    result *= innerA;
                 }
 
                 for (int i = 0; i < int.Parse(TDNoteValueTable.GetData(m_Data.valueID).GetPriceBValueGroup()[2]) + level; i++)
                 {
-                    temp *= 10;
+                    outerA *= 10;
                 }
-                result = result * temp2 / temp;
+                result = result * innerC / outerA;
             }
             else if (level > y)
             {
                 // Power band: (level - B[1])^C[1] * A[1]. For example, level 30, B=10, C=2, A=3
                 // gives 20*20*3 = 1200.
-                Qarth.BigInteger temp1 = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceAValueGroup()[1]);
-                Qarth.BigInteger temp2 = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceBValueGroup()[1]);
-                Qarth.BigInteger temp3 = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceCValueGroup()[1]);
+                Qarth.BigInteger innerA = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceAValueGroup()[1]);
+                Qarth.BigInteger innerB = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceBValueGroup()[1]);
+                Qarth.BigInteger innerC = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceCValueGroup()[1]);
 
-                for (int i = 0; i < temp3; i++)
+                for (int i = 0; i < innerC; i++)
                 {
-                    result *= level - temp2;
+                    result *= level - innerB;
                 }
-                result *= temp1;
+                result *= innerA;
             }
             else if(level > x)
             {
                 // Linear band: A[0]*level + B[0] + C[0]. For example, A=2, B=3, C=5 at stored
                 // level 5 (level 4) gives 16.
-                Qarth.BigInteger temp1 = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceAValueGroup()[0]);
-                Qarth.BigInteger temp2 = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceBValueGroup()[0]);
-                Qarth.BigInteger temp3 = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceCValueGroup()[0]);
-                result = temp1 * level + temp2 + temp3;
+                Qarth.BigInteger innerA = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceAValueGroup()[0]);
+                Qarth.BigInteger innerB = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceBValueGroup()[0]);
+                Qarth.BigInteger innerC = new Qarth.BigInteger(TDNoteValueTable.GetData(m_Data.valueID).GetPriceCValueGroup()[0]);
+                result = innerA * level + innerB + innerC;
             }
             else
             {

@@ -103,8 +103,8 @@ namespace SydaTia.Game
             {
                 return;
             }
-            var v = param[0].ToString();
-            if (v == m_Handler.data.key)
+            var skillKey = param[0].ToString();
+            if (skillKey == m_Handler.data.key)
             {
                 m_IsInGuide = true;
                 m_Updater.UpdateGuideUI(this, m_Handler);

@@ -30,19 +30,19 @@ namespace SydaTia.Game
                 button.diamondAmount.text = "Diamond : " + handler.data.description;
             }
 
-            // This assumes the handler is a ShopHandler; any other type leaves shopHa null and the
-            // next line throws.
-            ShopHandler shopHa = handler as ShopHandler;
+            // This assumes the handler is a ShopHandler; any other type leaves shopHandler null and
+            // the next line throws.
+            ShopHandler shopHandler = handler as ShopHandler;
 
             // Without a store-provided local price, the raw price is shown divided by 100, so 499
             // displays as 4.99.
-            if (string.IsNullOrEmpty(shopHa.purchase.localPriceString))
+            if (string.IsNullOrEmpty(shopHandler.purchase.localPriceString))
             {
-                button.priceText.text = (shopHa.purchase.price * 0.01f).ToString(); 
+                button.priceText.text = (shopHandler.purchase.price * 0.01f).ToString(); 
             }
             else
             {
-                button.priceText.text = shopHa.purchase.localPriceString;
+                button.priceText.text = shopHandler.purchase.localPriceString;
             }
         }
     }

@@ -100,8 +100,8 @@ namespace SydaTia.Game
                 g.SetKeys(startColors, startAlphaKeys);
                 colorOverLifetime.color = g;
             }
-            var emit = particles[4].main;
-            emit.startColor = color;
+            var main = particles[4].main;
+            main.startColor = color;
             PlayParticleSystem(particle, position, m_EffectRoot, state);
         }
 

@@ -85,9 +85,9 @@ namespace SydaTia.Game
                 loader.Recycle2Cache();
                 return null;
             }
-            GameObject bg = GameObject.Instantiate(prefab);
+            GameObject go = GameObject.Instantiate(prefab);
             loader.Recycle2Cache();
-            return bg;
+            return go;
         }
 
         GameplayRoot LoadRootFromRes()
@@ -115,8 +115,8 @@ namespace SydaTia.Game
 
         private void OnApplicationFocusChange(int key, params object[] args)
         {
-            bool b = (bool)args[0];
-            if (b)
+            bool hasFocus = (bool)args[0];
+            if (hasFocus)
             {
                 return;
             }

@@ -49,12 +49,12 @@ namespace SydaTia.Game
 			m_HPValue = m_HPValue - damage;
 			// Progress in thousandths, clamped to 0..1000. For example, max 1000 and HP 250 gives
 			// 750, stored as exp 0.75.
-			BigInteger temp = ((m_CurrentLevelMaxHp - m_HPValue) * 1000) / m_CurrentLevelMaxHp;
-			if (temp > 1000)
-				temp = 1000;
-			else if (temp < 0)
-				temp = 0;
-			float currentExp = BigInteger.ToInt64(temp) / 1000f;
+			BigInteger progress = ((m_CurrentLevelMaxHp - m_HPValue) * 1000) / m_CurrentLevelMaxHp;
+			if (progress > 1000)
+				progress = 1000;
+			else if (progress < 0)
+				progress = 0;
+			float currentExp = BigInteger.ToInt64(progress) / 1000f;
 			DataClassHandler<PlayerInfo>.data.SetCurrentExp(currentExp);
 			DataClassHandler<PlayerInfo>.data.AddTempGoldCount(damage);
 			DataClassHandler<PlayerInfo>.data.SetQuitGameValue(m_CurrentLevelMaxHp - m_HPValue);
@@ -126,10 +126,10 @@ namespace SydaTia.Game
 		public int GetLevelState()
 		{
 			// Maps the level onto 1..6 instead of 0..5. Level 12 gives 6 and level 13 gives 1.
-			int sta = DataClassHandler<PlayerInfo>.data.GetLevel() % 6;
-			if (sta == 0)
+			int state = DataClassHandler<PlayerInfo>.data.GetLevel() % 6;
+			if (state == 0)
 				return 6;
-			return sta;
+			return state;
 		}
 
 		public void OpenCheckListCount()

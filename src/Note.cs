@@ -204,11 +204,11 @@ namespace SydaTia.Game
 		{
 			m_NoteCollider.enabled = false;
 			Vector3 dir = transform.position - trans.position;
-			Vector3 temporayPos = new Vector3(-dir.y, dir.x, 0.0f).normalized;
+			Vector3 sideDir = new Vector3(-dir.y, dir.x, 0.0f).normalized;
 			// The control point sits halfway along the line, pushed sideways by 20% of the
 			// distance, so the absorb path curves.
-			Vector3 p2 = dir * 0.5f + trans.position + temporayPos * dir.magnitude * 0.2f;
-			Vector3[] path = new Vector3[3] { transform.position, p2, trans.position };
+			Vector3 controlPoint = dir * 0.5f + trans.position + sideDir * dir.magnitude * 0.2f;
+			Vector3[] path = new Vector3[3] { transform.position, controlPoint, trans.position };
 			transform.rotation = Quaternion.LookRotation(trans.position - transform.position);
 			if (m_IsSuperNote)
 			{

@@ -99,39 +99,39 @@ namespace SydaTia.Game
 		/// </summary>
 		BigInteger ReturnGoldAmount()
 		{
-			int m_Level = DataClassHandler<PlayerInfo>.data.GetLevel();
-			BigInteger m_Gold = 1;
+			int level = DataClassHandler<PlayerInfo>.data.GetLevel();
+			BigInteger gold = 1;
 			// Up to level 15 the payout is 3 per level, e.g. level 10 gives 30.
-			if (m_Level <= 15)
+			if (level <= 15)
 			{
-				m_Gold = 3 * m_Level;
+				gold = 3 * level;
 			}
-			else if (m_Level <= 50)
+			else if (level <= 50)
 			{
-				m_Gold = m_Level;
+				gold = level;
 				// Levels 16 to 50 pay level^5 / 9332, e.g. level 20 gives 3,200,000 / 9332 = 342.
 				for (int i=0;i<4;i++)
 				{
-					m_Gold = m_Level * m_Gold;
+					gold = level * gold;
 				}
-				m_Gold = m_Gold / 9332;
+				gold = gold / 9332;
 			}
 			else
 			{
 				// Above 50 the payout is 3^level, halved level times with integer division, then
 				// divided by 26666, which comes to roughly 1.5^level / 26666.
-				for (int i=0; i<m_Level; i++)
+				for (int i=0; i<level; i++)
 				{
-					m_Gold = m_Gold * 3;
+					gold = gold * 3;
 				}
-				for(int i=0; i<m_Level; i++)
+				for(int i=0; i<level; i++)
 				{
-					m_Gold = m_Gold / 2;
+					gold = gold / 2;
 				}
-				m_Gold = m_Gold / 26666;
+				gold = gold / 26666;
 			}
 
-			return m_Gold;
+			return gold;
 		}
 
 		public void ResetQuickGesture()

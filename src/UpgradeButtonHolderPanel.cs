@@ -96,13 +96,13 @@ namespace SydaTia.Game
         public void PlayParticle(Vector3 pos)
         {
             m_ParticleSystem.transform.position = pos;
-            var v = m_ParticleSystem.transform.localPosition;
-            m_ParticleSystem.transform.localPosition = new Vector3(v.x, v.y, -30);
-            var arr = m_ParticleSystem.GetComponentsInChildren<ParticleSystem>(true);
-            for (int i = 0; i < arr.Length; i++)
+            var localPosition = m_ParticleSystem.transform.localPosition;
+            m_ParticleSystem.transform.localPosition = new Vector3(localPosition.x, localPosition.y, -30);
+            var particleSystems = m_ParticleSystem.GetComponentsInChildren<ParticleSystem>(true);
+            for (int i = 0; i < particleSystems.Length; i++)
             {
-                arr[i].Clear();
-                arr[i].Play();
+                particleSystems[i].Clear();
+                particleSystems[i].Play();
             }
         }
 
@@ -193,10 +193,10 @@ namespace SydaTia.Game
         /// Replaces the z velocity-over-lifetime with a constant: 3 while falling and 0 while being
         /// drawn to the target.
         /// </summary>
-        private void SetVelocityOverLifeTime(float i)
+        private void SetVelocityOverLifeTime(float speed)
         {
-            var v = m_CoinRain.velocityOverLifetime;
-            v.z = new ParticleSystem.MinMaxCurve() { constant = i };
+            var velocity = m_CoinRain.velocityOverLifetime;
+            velocity.z = new ParticleSystem.MinMaxCurve() { constant = speed };
         }
 
         /// <summary>
